@@ -4,6 +4,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum FB_STAT
+{
+	NONE0, INIT1, LOGOUT2, LOGIN3, FEED4, APPREQ5, POSTSCORE6, GETSCORES7, GETPHOTO8,
+}
+
 public class FbManager : MonoBehaviour
 {
 	public static string lastResponse = string.Empty;
@@ -49,7 +54,7 @@ public class FbManager : MonoBehaviour
 	}
 	private static void SetFbStat(FB_STAT stat)
 	{
-		if (stat > FB_STAT.LOGIN3)
+		if (stat >= FB_STAT.LOGIN3)
 			stat = FB_STAT.LOGIN3;
 		else
 			stat = FB_STAT.LOGOUT2;

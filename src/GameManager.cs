@@ -2,6 +2,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections;
 
+public enum IN_STAT
+{
+	PLAY, READY, BLOCK,
+}
+
+public delegate void StepFunction(int idx);
+
 public class GameManager : MonoBehaviour
 {
 	/// <summary>
@@ -148,7 +155,7 @@ public class GameManager : MonoBehaviour
 		audFail = GameObject.Find( "AudioFail" ).GetComponent<AudioSource>();		
 
 		// Any status above LOGOUT counts as logged in for the button sprite.
-		if ( FbManager.GetFbStat() > FbManager.FBSTAT.LOGOUT ) { // in
+		if ( FbManager.GetFbStat() > FB_STAT.LOGOUT2 ) { // in
 			uiFB.sprite = GameObject.Find( "FB_IN" ).GetComponent<SpriteRenderer>().sprite;
 		}else{ // out
 			uiFB.sprite = GameObject.Find( "FB_OUT" ).GetComponent<SpriteRenderer>().sprite;

@@ -52,6 +52,10 @@ public class NormalBtnAction : MonoBehaviour {
                 StartCoroutine("BlinkRoutine", UT.clLgtBlue);
                 gd.SendMessage("OnFbFeed");        
                 break;
+            case -1122062408:
+                StartCoroutine("BlinkRoutine", UT.clLgtBlue);
+                gd.SendMessage("OnCreditOut");
+                break;
                 
             // Boost and jump blink in a different color from the menu buttons.
             case -472782501:

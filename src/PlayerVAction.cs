@@ -1,11 +1,12 @@
 using UnityEngine;
 
+public enum TDSTAT {
+    NONE, LEFT, RIGHT,
+}
+
 public class PlayerVAction : MonoBehaviour {   
 	public enum VASTAT {
         JMP, BST, RUN,
-    }
-    public enum TDSTAT {
-        NONE, LEFT, RIGHT,
     }
     public VASTAT stat;
     public TDSTAT tide;

@@ -1,6 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum EN_KND {
+    RED, ORG, YEL, GRN, BLU, VIO, EXTRA, SUPER,
+}
+
 public class PointAction : MonoBehaviour {	
     
     GameManager gm;

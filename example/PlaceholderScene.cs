@@ -25,6 +25,7 @@ public static class PlaceholderScene
 		GameObject chaser = Make("Chaser", 5.5f, -2, 0);
 		chaser.AddComponent<BoxCollider>().isTrigger = true;
 		chaser.AddComponent<SpriteRenderer>();
+		chaser.AddComponent<ChaserAction>();
 
 		// panels: GameManager parks the menu, the results and the credits
 		GameObject title = Make("TitleObject", 5.5f, 9, -1.5f);
@@ -36,7 +37,9 @@ public static class PlaceholderScene
 		Text("RecordVluBest", 0, 0.5f, 0, result);
 		Button("UIReplayBtn", 0, -2, -0.5f, result);
 		Button("CreditObject", 0, 0, 0).transform.localScale = new Vector3(8, 8, 1);
-		Make("EndingSkin", -20, 0, -1.8f).AddComponent<SpriteRenderer>();
+		GameObject ending = Make("EndingSkin", -20, 0, -1.8f);
+		ending.AddComponent<SpriteRenderer>();
+		ending.AddComponent<EndingSkin>();
 
 		Button("UIBtnSound", 1, 14, -1);
 		Button("UIBtnFBIO", 2.5f, 14, -1);
@@ -93,24 +96,29 @@ public static class PlaceholderScene
 
 		GameObject splash = Make("SplashDrops", 0, 0);
 		splash.AddComponent<ParticleSystem>();
+		splash.AddComponent<SplashAction>();
 		Host.AddPrefab(splash);
 
 		GameObject twist = Make("Twist", 0, 0, 0, 1.5f, 1.5f, 1);
 		Trigger(twist);
 		twist.AddComponent<SpriteRenderer>();
+		twist.AddComponent<TwistAction>();
 		Host.AddPrefab(twist);
 
 		GameObject bear = Make("Bear", 0, 0);
 		Trigger(bear);
 		bear.AddComponent<SpriteRenderer>();
+		bear.AddComponent<BearAction>();
 		Host.AddPrefab(bear);
 
 		GameObject cloud = Make("Cloud", 0, 0, -1.2f);
 		cloud.AddComponent<SpriteRenderer>();
+		cloud.AddComponent<CloudAction>();
 		Host.AddPrefab(cloud);
 
 		GameObject wave = Make("Wave", 0, 0);
 		wave.AddComponent<SpriteRenderer>();
+		wave.AddComponent<WaveAction>();
 		Host.AddPrefab(wave);
 	}
 

@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -49,13 +50,20 @@ static string Show()
 	sb.AppendLine("on screen: " + string.Join(" ", panels.Where(Visible)));
 	sb.AppendLine("sound button " + SpriteName("UIBtnSound") + ", facebook button " + SpriteName("UIBtnFBIO"));
 	sb.AppendLine("friends: " + string.Join(", ", Enumerable.Range(1, 3).Select(i => SpriteName("Photo" + i) + " " + Text("Point" + i))));
-	GameObject salmon = GameObject.Find("Salmon");
-	if (salmon != null)
-		sb.AppendLine("salmon at " + salmon.transform.position + ", " + salmon.GetComponent<PlayerVAction>().stat);
+	PlayerVAction salmon = GameObject.Find("Salmon").GetComponent<PlayerVAction>();
+	sb.AppendLine("salmon at " + salmon.transform.position + ", " + salmon.stat + ((bool)Field(salmon, "lostControl") ? ", control lost" : ", in control"));
+	sb.AppendLine("falls made " + Field(GameObject.Find("GameDirector").GetComponent<GameManager>(), "fallIdx") + ", chaser at " + GameObject.Find("Chaser").transform.position);
+	foreach (GameObject fall in Host.Objects.Where(o => o.name == "WaterFall(Clone)" && OnScreen(o)))
+		sb.AppendLine("fall at " + fall.transform.position + ", gap " + fall.GetComponent<FallAction>().skinDiff);
 	foreach (GameObject point in Host.Objects.Where(o => o.name == "PointAnim(Clone)" && OnScreen(o)))
 		sb.AppendLine("text " + point.GetComponent<TextMesh>().text + " at " + point.transform.position);
 	sb.AppendLine("banner " + (AdManager.shown ? "shown" : "hidden"));
 	return sb.ToString();
+}
+
+static object Field(object script, string name)
+{
+	return script.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
 }
 
 static string Text(string name)

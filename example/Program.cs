@@ -75,7 +75,7 @@ static string Text(string name)
 static string SpriteName(string name)
 {
 	Sprite sprite = GameObject.Find(name).GetComponent<SpriteRenderer>().sprite;
-	return sprite == null ? "none" : sprite.name;
+	return sprite == null ? "none" : sprite.name ?? "photo";
 }
 
 static bool Visible(string name)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -170,15 +171,31 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	// Never opens a network connection: a URL it cannot serve sets error.
+	// Never opens a network connection: https://host/path?query is read from the file
+	// host/path in the folder that WWW_FOLDER names, as a PNG texture. Else error is set.
 	public class WWW
 	{
+		static readonly byte[] pngSignature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
 		public string error;
 		public Texture2D texture;
 
 		public WWW(string url)
 		{
-			error = "cannot serve " + url;
+			string folder = Environment.GetEnvironmentVariable("WWW_FOLDER");
+			Uri uri;
+			string path = folder != null && Uri.TryCreate(url, UriKind.Absolute, out uri) ? Path.Combine(folder, uri.Host, uri.AbsolutePath.TrimStart('/')) : null;
+			byte[] data = path != null && File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+			if (data.Length < 24 || !data.Take(8).SequenceEqual(pngSignature)) {
+				error = "cannot serve " + url;
+				return;
+			}
+			texture = new Texture2D(BigEndian(data, 16), BigEndian(data, 20));
+		}
+
+		static int BigEndian(byte[] data, int at)
+		{
+			return data[at] << 24 | data[at + 1] << 16 | data[at + 2] << 8 | data[at + 3];
 		}
 	}
 }

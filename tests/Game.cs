@@ -52,6 +52,14 @@ static class Game
 		return done();
 	}
 
+	// The scores the Facebook stand-in holds, as the game reads them.
+	public static string StoredScores()
+	{
+		string text = null;
+		FB.API("/" + FB.AppId + "/scores?fields=score,user.limit(3)", Facebook.HttpMethod.GET, r => text = r.Text);
+		return text;
+	}
+
 	public static T Get<T>(string name) where T : class
 	{
 		return GameObject.Find(name).GetComponent<T>();

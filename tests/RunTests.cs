@@ -224,6 +224,7 @@ public class RunTests
 	[Fact]
 	public void PassingTheFinalFallIsTheHappyEndWithResultsEightSecondsLater()
 	{
+		Host.Tap("UIBtnFBIO");
 		Game.Play(99);
 		Game.ParkChaser();
 		Game.Salmon.transform.position = new Vector3(ActiveFall().transform.position.x, 5, 0);
@@ -238,6 +239,7 @@ public class RunTests
 		Assert.Equal(GameManager.uiCenter.y, Game.Position("ResultObject").y);
 		Assert.Equal("100", Game.Get<TextMesh>("RecordVluBest").text);
 		Assert.Equal(100, ConfManager.GetTopScore());
+		Assert.Contains("\"score\":0", Game.StoredScores());
 	}
 
 	[Fact]

@@ -52,7 +52,7 @@ static string Show()
 	sb.AppendLine("friends: " + string.Join(", ", Enumerable.Range(1, 3).Select(i => SpriteName("Photo" + i) + " " + Text("Point" + i))));
 	PlayerVAction salmon = GameObject.Find("Salmon").GetComponent<PlayerVAction>();
 	sb.AppendLine("salmon at " + salmon.transform.position + ", " + salmon.stat + ((bool)Field(salmon, "lostControl") ? ", control lost" : ", in control"));
-	sb.AppendLine("falls made " + Field(GameObject.Find("GameDirector").GetComponent<GameManager>(), "fallIdx") + ", chaser at " + GameObject.Find("Chaser").transform.position);
+	sb.AppendLine("fall level " + Field(GameObject.Find("GameDirector").GetComponent<GameManager>(), "fallIdx") + ", chaser at " + GameObject.Find("Chaser").transform.position);
 	foreach (GameObject fall in Host.Objects.Where(o => o.name == "WaterFall(Clone)" && OnScreen(o)))
 		sb.AppendLine("fall at " + fall.transform.position + ", gap " + fall.GetComponent<FallAction>().skinDiff);
 	foreach (GameObject point in Host.Objects.Where(o => o.name == "PointAnim(Clone)" && OnScreen(o)))

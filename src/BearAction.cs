@@ -1,23 +1,9 @@
 using UnityEngine;
 
-public class BearAction : MonoBehaviour {
+public class BearAction : FlowAction {
 
-	private GameManager gm;
-	private bool isActive;
-
-	void Awake () {
-		GameObject obj = GameObject.Find("GameDirector");
-		gm = obj.GetComponent<GameManager>();
-	}
-
-	void FixedUpdate () {
-		if(isActive){
-			UT.FlowDown(transform);
-			if(transform.position.y < -3){
-				isActive = false;
-				gm.PushBear(gameObject);
-			}
-		}
+	protected override void PushBack(){
+		gm.PushBear(gameObject);
 	}
 
 	// dir 1 faces right, 0 faces left.

@@ -1,25 +1,20 @@
 using UnityEngine;
 
-public class CloudAction : MonoBehaviour {
+public class CloudAction : FlowAction {
 
-	private GameManager gm;
 	private SpriteRenderer sprt;
-	private bool isActive;
 
-	void Awake () {
-		GameObject obj = GameObject.Find("GameDirector");
-		gm = obj.GetComponent<GameManager>();
+	protected override void Awake () {
+		base.Awake();
 		sprt = GetComponent<SpriteRenderer>();
 	}
 
-	void FixedUpdate () {
-		if(isActive){
-			UT.FlowDown(transform);
-			if(transform.position.y < GameManager.camLeftDown.y - 1.0f){
-				isActive = false;
-				gm.PushCloud(gameObject);
-			}
-		}
+	protected override bool IsBelow(){
+		return transform.position.y < GameManager.camLeftDown.y - 1.0f;
+	}
+
+	protected override void PushBack(){
+		gm.PushCloud(gameObject);
 	}
 
 	// Starts just above the view at a random x, with the stage's cloud skin (0 to 4).

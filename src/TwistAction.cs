@@ -1,23 +1,9 @@
 using UnityEngine;
 
-public class TwistAction : MonoBehaviour {
+public class TwistAction : FlowAction {
 
-	private GameManager gm;
-	private bool isActive;
-
-	void Awake () {
-		GameObject obj = GameObject.Find("GameDirector");
-		gm = obj.GetComponent<GameManager>();
-	}
-
-	void FixedUpdate () {
-		if(isActive){
-			UT.FlowDown(transform);
-			if(transform.position.y < -3){
-				isActive = false;
-				gm.PushVortex(gameObject);
-			}
-		}
+	protected override void PushBack(){
+		gm.PushVortex(gameObject);
 	}
 
 	void GoAction(){

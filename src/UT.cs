@@ -29,15 +29,6 @@ public static class UT {
 		return child == null ? null : child.gameObject;
 	}
 
-	// Moves an object down the river as the falls go, slower once the game has ended.
-	public static void FlowDown(Transform t) {
-		if(GameManager.bEnd){
-			t.position += Vector3.down * 0.005f;
-		}else{
-			t.position += Vector3.down * 0.03f;
-		}
-	}
-
 	public static void ApplicationExit() {
 		Application.Quit();
 	}

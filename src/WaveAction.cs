@@ -1,23 +1,9 @@
 using UnityEngine;
 
-public class WaveAction : MonoBehaviour {
+public class WaveAction : FlowAction {
 
-	private GameManager gm;
-	private bool isActive;
-
-	void Awake () {
-		GameObject obj = GameObject.Find("GameDirector");
-		gm = obj.GetComponent<GameManager>();
-	}
-
-	void FixedUpdate () {
-		if(isActive){
-			UT.FlowDown(transform);
-			if(transform.position.y < -3){
-				isActive = false;
-				gm.PushWave(gameObject);
-			}
-		}
+	protected override void PushBack(){
+		gm.PushWave(gameObject);
 	}
 
 	// The waves show the fall's tide: LEFT and RIGHT mirror each other.

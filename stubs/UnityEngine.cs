@@ -143,7 +143,7 @@ namespace UnityEngine
 			return transform.Tree().SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
 		}
 
-		internal virtual Component Copy()
+		internal Component Copy()
 		{
 			return (Component)MemberwiseClone();
 		}
@@ -218,13 +218,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			Host.StopCoroutine(this, methodName);
-		}
-
-		internal override Component Copy()
-		{
-			MonoBehaviour copy = (MonoBehaviour)base.Copy();
-			copy.started = false;
-			return copy;
 		}
 	}
 

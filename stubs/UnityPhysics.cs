@@ -33,13 +33,6 @@ namespace UnityEngine
 		{
 			velocity += force * Time.deltaTime;
 		}
-
-		internal override Component Copy()
-		{
-			Rigidbody copy = (Rigidbody)base.Copy();
-			copy.touching = new HashSet<Collider>();
-			return copy;
-		}
 	}
 
 	public struct Ray
@@ -170,7 +163,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Menu = 319,
 	}

@@ -55,7 +55,7 @@ public class RunTests
 		Game.ParkChaser();
 		Array infos = (Array)Game.Field(gm, "fallsInfo");
 		int made = 0, waves = 0, clouds = 0;
-		while (made < 100) {
+		for (int step = 0; made < 100 && step < 30000; step++) {
 			var bears = ((ArrayList)Game.Field(gm, "mBears")).ToArray();
 			var vortexes = ((ArrayList)Game.Field(gm, "mVortexes")).ToArray();
 			int waveCount = Pool("mWaves"), cloudCount = Pool("mClouds");
@@ -81,6 +81,7 @@ public class RunTests
 			if (vortexes.Except(((ArrayList)Game.Field(gm, "mVortexes")).ToArray()).Any())
 				Assert.True(idx < 70, "vortex at fall " + idx);
 		}
+		Assert.Equal(100, made);
 		Assert.True(Game.StepUntil(() => Game.Field(gm, "lastFall") == null, 2000));
 		Assert.Empty(Host.errors);
 		Assert.True(waves > 50 && clouds > 16);

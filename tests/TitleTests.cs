@@ -67,8 +67,13 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
-	public void BackClosesTheMenuFirstThenSavesAndQuitsOnTheTitle()
+	public void BackClosesTheMenuFirstDoesNothingInPlayAndSavesAndQuitsOnTheTitle()
 	{
+		Game.Start();
+		Game.Play();
+		Host.Key(KeyCode.Escape);
+		Assert.False(Host.quit);
+
 		Game.Start();
 		Host.Tap("UIBtnSound");
 		Host.Tap("UIBtnMenu");

@@ -149,7 +149,6 @@ namespace UnityEngine
 			foreach (GameObject o in objects)
 				o.destroyed |= !o.kept;
 			objects.RemoveAll(o => o.destroyed);
-			routines.RemoveAll(r => r.owner.gameObject.destroyed);
 			Build();
 		}
 

@@ -12,7 +12,6 @@ namespace Facebook
 	{
 		GET,
 		POST,
-		DELETE,
 	}
 
 	public delegate void InitDelegate();

@@ -42,10 +42,8 @@ namespace UnityEngine
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -53,43 +51,12 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
+	// Rotation is only stored: nothing here is drawn or turned, so every rotation is the identity.
 	public struct Quaternion
 	{
-		public float x, y, z, w;
+		public static Quaternion identity { get { return new Quaternion(); } }
 
-		public Quaternion(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
-
-		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-
-		// The rotation whose z axis looks along forward, with its y axis as close to upwards as it goes.
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward / forward.magnitude;
-			Vector3 r = Vector3.Cross(upwards, f);
-			r = r / r.magnitude;
-			Vector3 u = Vector3.Cross(f, r);
-			float trace = r.x + u.y + f.z;
-			if (trace > 0) {
-				float s = (float)Math.Sqrt(trace + 1) * 2;
-				return new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4);
-			}
-			if (r.x > u.y && r.x > f.z) {
-				float s = (float)Math.Sqrt(1 + r.x - u.y - f.z) * 2;
-				return new Quaternion(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
-			}
-			if (u.y > f.z) {
-				float s = (float)Math.Sqrt(1 + u.y - r.x - f.z) * 2;
-				return new Quaternion((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s);
-			}
-			float t = (float)Math.Sqrt(1 + f.z - r.x - u.y) * 2;
-			return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, t / 4, (r.y - u.x) / t);
-		}
+		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) { return identity; }
 	}
 
 	public struct Color

@@ -145,8 +145,6 @@ namespace UnityEngine
 	{
 		float emissionRate;
 
-		public bool isPlaying { get; private set; }
-
 		public struct MinMaxCurve
 		{
 			public float constant;
@@ -167,8 +165,9 @@ namespace UnityEngine
 
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		// No particles are drawn.
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	// Never opens a network connection: https://host/path?query is read from the file

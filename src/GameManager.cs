@@ -337,14 +337,13 @@ public class GameManager : MonoBehaviour
 
 		AdManager.BannerOn();
 		
-		if ( FB.IsLoggedIn ) {
-			FbManager.CallPostScore(this.gameObject, ConfManager.GetTopScore());
-		}
-		
 		GameObject.Find("RecordVluScore").GetComponent<TextMesh>().text = statScore.ToString();
 		// The best score is stored before it is read back, so the best label already includes this
 		// run.
 		ConfManager.SetTopScore( statScore );
+		if ( FB.IsLoggedIn ) {
+			FbManager.CallPostScore(this.gameObject, ConfManager.GetTopScore());
+		}
 		GameObject.Find("RecordVluBest").GetComponent<TextMesh>().text = string.Empty + ConfManager.GetTopScore();
 		
 		resultObj.transform.position = uiCenter;
@@ -369,13 +368,12 @@ public class GameManager : MonoBehaviour
 		
 		AdManager.BannerOn();
 		
-		if ( FB.IsLoggedIn ) {
-			FbManager.CallPostScore(this.gameObject, ConfManager.GetTopScore());
-		}
-
 		// ui
 		GameObject.Find("RecordVluScore").GetComponent<TextMesh>().text = statScore.ToString();
 		ConfManager.SetTopScore( statScore );
+		if ( FB.IsLoggedIn ) {
+			FbManager.CallPostScore(this.gameObject, ConfManager.GetTopScore());
+		}
 		GameObject.Find("RecordVluBest").GetComponent<TextMesh>().text = string.Empty + ConfManager.GetTopScore();
 
 		resultObj.transform.position = uiCenter;

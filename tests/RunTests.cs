@@ -240,7 +240,7 @@ public class RunTests
 		Assert.Equal(GameManager.uiCenter.y, Game.Position("ResultObject").y);
 		Assert.Equal("100", Game.Get<TextMesh>("RecordVluBest").text);
 		Assert.Equal(100, ConfManager.GetTopScore());
-		Assert.Contains("\"score\":0", Game.StoredScores());
+		Assert.Contains("\"score\":100", Game.StoredScores());
 	}
 
 	[Fact]

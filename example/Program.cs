@@ -19,7 +19,7 @@ while (!Host.quit && (line = Console.ReadLine()) != null) {
 		break;
 	case "tap":
 		if (!Host.Tap(arg))
-			Console.WriteLine("nothing named " + arg + " to tap");
+			Console.WriteLine("nothing named " + arg + " on screen to tap");
 		break;
 	case "key":
 		Host.Key(arg == "menu" ? KeyCode.Menu : KeyCode.Escape);

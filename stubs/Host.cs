@@ -76,13 +76,17 @@ namespace UnityEngine
 			Step((int)Math.Round(seconds / Time.deltaTime));
 		}
 
-		// The mouse button goes down on the named object's screen point in one step and up in the next.
+		// The mouse button goes down on the named object's screen point in one step and up in the next;
+		// false if nothing of that name is on screen.
 		public static bool Tap(string name)
 		{
 			GameObject go = GameObject.Find(name);
 			if (go == null)
 				return false;
-			Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
+			if (point.x < 0 || point.x > Screen.width || point.y < 0 || point.y > Screen.height)
+				return false;
+			Input.mousePosition = point;
 			Input.mouseDown = true;
 			Step();
 			Input.mouseUp = true;

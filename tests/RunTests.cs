@@ -96,6 +96,7 @@ public class RunTests
 		Assert.True(Game.StepUntil(() => Player.stat == PlayerVAction.VASTAT.RUN, 200));
 		Host.Wait(0.6f);
 		Assert.Equal(4, Pool("mSplashAnims"));
+		Assert.False(Host.Tap("UIReplayBtn"));
 
 		Host.Tap("UIBtnBoost");
 		Host.Step();

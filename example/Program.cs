@@ -53,9 +53,9 @@ static string Show()
 	PlayerVAction salmon = GameObject.Find("Salmon").GetComponent<PlayerVAction>();
 	sb.AppendLine("salmon at " + salmon.transform.position + ", " + salmon.stat + ((bool)Field(salmon, "lostControl") ? ", control lost" : ", in control"));
 	sb.AppendLine("fall level " + Field(GameObject.Find("GameDirector").GetComponent<GameManager>(), "fallIdx") + ", chaser at " + GameObject.Find("Chaser").transform.position);
-	foreach (GameObject fall in Host.Objects.Where(o => o.name == "WaterFall(Clone)" && OnScreen(o)))
+	foreach (GameObject fall in Host.Objects.Where(o => o.name == "WaterFall(Clone)" && Host.OnScreen(o)))
 		sb.AppendLine("fall at " + fall.transform.position + ", gap " + fall.GetComponent<FallAction>().skinDiff);
-	foreach (GameObject point in Host.Objects.Where(o => o.name == "PointAnim(Clone)" && OnScreen(o)))
+	foreach (GameObject point in Host.Objects.Where(o => o.name == "PointAnim(Clone)" && Host.OnScreen(o)))
 		sb.AppendLine("text " + point.GetComponent<TextMesh>().text + " at " + point.transform.position);
 	sb.AppendLine("banner " + (AdManager.shown ? "shown" : "hidden"));
 	return sb.ToString();
@@ -81,11 +81,5 @@ static string SpriteName(string name)
 static bool Visible(string name)
 {
 	GameObject go = GameObject.Find(name);
-	return go != null && OnScreen(go);
-}
-
-static bool OnScreen(GameObject go)
-{
-	Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-	return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+	return go != null && Host.OnScreen(go);
 }

@@ -81,17 +81,20 @@ namespace UnityEngine
 		public static bool Tap(string name)
 		{
 			GameObject go = GameObject.Find(name);
-			if (go == null)
+			if (go == null || !OnScreen(go))
 				return false;
-			Vector3 point = Camera.main.WorldToScreenPoint(go.transform.position);
-			if (point.x < 0 || point.x > Screen.width || point.y < 0 || point.y > Screen.height)
-				return false;
-			Input.mousePosition = point;
+			Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
 			Input.mouseDown = true;
 			Step();
 			Input.mouseUp = true;
 			Step();
 			return true;
+		}
+
+		public static bool OnScreen(GameObject go)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+			return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 		}
 
 		public static void Key(KeyCode key)

@@ -34,7 +34,7 @@ public class FbManager : MonoBehaviour
 	void Awake()
 	{
 		retObj = gameObject;
-		if (GetFbStat() > FB_STAT.LOGIN3)
+		if (GetFbStat() >= FB_STAT.LOGIN3)
 			dest = FB_STAT.LOGIN3;
 		else
 			dest = FB_STAT.INIT1;

@@ -46,8 +46,10 @@ public static class FB
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
-		IsInitialized = true;
-		onInitComplete();
+		UnityEngine.Host.Later(0.1f, () => {
+			IsInitialized = true;
+			onInitComplete();
+		});
 	}
 
 	public static void Login(string scope = "", FacebookDelegate callback = null)

@@ -1,6 +1,6 @@
 // The host side of the engine stand-in, not part of Unity's API: the example and the tests load a
 // scene through it, step time and inject taps, keys and tilt. One step is one 0.02 s frame: Start
-// where due, FixedUpdate, physics, Update, then coroutines.
+// where due, FixedUpdate, physics, Update, coroutines, then timed calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly List<Routine> routines = new List<Routine>();
 		static readonly List<Component> pending = new List<Component>();
+		static readonly List<(float at, Action action)> timed = new List<(float, Action)>();
 		static readonly Dictionary<(Type, string, Type, bool), MethodInfo> methods = new Dictionary<(Type, string, Type, bool), MethodInfo>();
 		static Action builder;
 		static bool building;
@@ -43,6 +44,7 @@ namespace UnityEngine
 			objects.Clear();
 			prefabs.Clear();
 			routines.Clear();
+			timed.Clear();
 			errors.Clear();
 			steps = 0;
 			quit = false;
@@ -97,6 +99,12 @@ namespace UnityEngine
 			return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
 		}
 
+		// Calls the action in the first step at least that many seconds from now, as an SDK answers.
+		public static void Later(float seconds, Action action)
+		{
+			timed.Add((Time.time + seconds, action));
+		}
+
 		public static void Key(KeyCode key)
 		{
 			Input.keys.Add(key);
@@ -141,6 +149,10 @@ namespace UnityEngine
 				if (!r.done && !r.owner.gameObject.destroyed && r.step < steps && Time.time >= r.at - 1e-4f)
 					Resume(r);
 			routines.RemoveAll(r => r.done || r.owner.gameObject.destroyed);
+			foreach (var t in timed.Where(t => Time.time >= t.at - 1e-4f).ToList()) {
+				timed.Remove(t);
+				t.action();
+			}
 			Input.mouseDown = Input.mouseUp = false;
 			Input.keys.Clear();
 			objects.RemoveAll(o => o.destroyed);

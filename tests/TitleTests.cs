@@ -47,6 +47,22 @@ public class TitleTests : IDisposable
 	}
 
 	[Fact]
+	public void APlayerWhoLoggedInIsLoggedInAgainAtTheNextStart()
+	{
+		Game.Start();
+		Host.Tap("UIBtnFBIO");
+		Host.Key(KeyCode.Escape);
+
+		Game.Start();
+		Assert.True(FB.IsLoggedIn);
+		Assert.Equal("FB_IN", Game.SpriteOf("UIBtnFBIO"));
+		Game.Play();
+		Game.StepUntil(() => GameManager.bEnd, 500);
+		Assert.Contains("\"id\":\"" + FB.UserId + "\"", Game.StoredScores());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void MenuOpensAndCancelPutsItBack()
 	{
 		Game.Start();

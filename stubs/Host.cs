@@ -100,7 +100,7 @@ namespace UnityEngine
 		}
 
 		// Calls the action in the first step at least that many seconds from now, as an SDK answers.
-		public static void Later(float seconds, Action action)
+		internal static void Later(float seconds, Action action)
 		{
 			timed.Add((Time.time + seconds, action));
 		}

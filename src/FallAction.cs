@@ -63,6 +63,7 @@ public class FallAction : MonoBehaviour {
 
 	void GoAction(int type){
 		isActive = true;
+		colliderObj.SetActive(true);
 		// Types outside 1 to 6 keep the previous collider scale.
 		switch(type){
 		case 1:

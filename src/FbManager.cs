@@ -343,7 +343,7 @@ public class FbManager : MonoBehaviour
 		}
 		
 		lastResponse = "AppRequest has been loaded.";
-		CheckProcess(false);
+		CheckProcess(true);
 	}
 
 	private static void OnPostScoreCalled(FBResult result)
@@ -403,6 +403,8 @@ public class FbManager : MonoBehaviour
 			retStat = false;
 			lastResponse = "Getting sorees failed." + ex.Message;
 		}
+		// The photo requests moved the state on; the scores are what is reported.
+		curr = dest = FB_STAT.GETSCORES7;
 		CheckProcess(retStat);
 	}
 }

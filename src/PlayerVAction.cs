@@ -118,6 +118,7 @@ public class PlayerVAction : MonoBehaviour {
         status = 1;
         GetComponent<Rigidbody>().AddForce(backV);
         skin.SetNormalSkin();
+        ps.Play();
     }
     
     /// <summary>

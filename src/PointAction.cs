@@ -66,8 +66,9 @@ public class PointAction : MonoBehaviour {
         shadowMesh.text = num;
             
         // The tween's shared Values dictionary is modified in place. Keys set in an earlier phase
-        // stay in it, such as onUpdate set by OnFadeText, until they are overwritten.
+        // stay in it until they are overwritten, so the rise drops the fade's onUpdate.
         var pUp = (Dictionary<string, object>)itwnEvtMain.Values;
+        pUp.Remove("onUpdate");
         pUp["y"] = transform.position.y + 0.3f;
         pUp["time"] = 1f;
         pUp["easeType"] = easePoint;
@@ -148,6 +149,7 @@ public class PointAction : MonoBehaviour {
         shadowMesh.text = txt;
             
         var pUp = (Dictionary<string, object>)itwnEvtMain.Values;
+        pUp.Remove("onUpdate");
         pUp["y"] = transform.position.y + 0.5f;
         pUp["time"] = 0.6f;
         pUp["easeType"] = easePoint;

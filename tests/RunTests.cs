@@ -128,6 +128,12 @@ public class RunTests
 
 		Host.Tap("UIBtnJump");
 		Assert.Contains(Host.Objects, o => o.GetComponent<TextMesh>() is TextMesh t && t.text == "POOR");
+
+		// The first text, used again, does not fade while it rises.
+		while (Pool("mPointAnims") > 0)
+			Game.Director.DisplayJumpBeuty(2);
+		Host.Wait(0.5f);
+		Assert.Equal(1, text.color.a);
 	}
 
 	[Fact]
@@ -205,14 +211,17 @@ public class RunTests
 	public void TheChaserCatchingTheSalmonShowsTheResultsAndKeepsTheBest()
 	{
 		ConfManager.SetTopScore(50);
+		Host.Tap("UIBtnFBIO");
 		Game.Play();
+		Game.SetField(Game.Director, "statScore", 60);
 
 		string printed = Game.Printed(() => Game.StepUntil(() => GameManager.bEnd, 500));
 		Assert.True(GameManager.bEnd);
 		Assert.Contains("[vibrate]", printed);
 		Assert.Equal(IN_STAT.BLOCK, Game.Director.inputStat);
-		Assert.Equal("0", Game.Get<TextMesh>("RecordVluScore").text);
-		Assert.Equal("50", Game.Get<TextMesh>("RecordVluBest").text);
+		Assert.Equal("60", Game.Get<TextMesh>("RecordVluScore").text);
+		Assert.Equal("60", Game.Get<TextMesh>("RecordVluBest").text);
+		Assert.Contains("\"score\":60", Game.StoredScores());
 		Assert.Equal(GameManager.uiCenter.y, Game.Position("ResultObject").y);
 		Assert.True(Game.Get<AudioSource>("AudioFail").isPlaying);
 		Assert.False(Game.Get<AudioSource>("AudioBGM").isPlaying);

@@ -11,7 +11,7 @@ public class FallAction : MonoBehaviour {
 	public Vector3 defaultV;
 
 	public float skinDiff = 6.1f;
-	private float[] skinPoisitonX = { 6.1f, 5.9f,
+	private float[] skinPositionX = { 6.1f, 5.9f,
 		5.7f, 5.5f, 5.3f, 0 };
 	private bool isActive;
 
@@ -101,7 +101,7 @@ public class FallAction : MonoBehaviour {
 		}
 		// Random.Range(int,int) excludes its max, so type N picks from the first N gaps; type 1
 		// always gets 6.1, type 5 gets 6.1 down to 5.3.
-		skinDiff = skinPoisitonX[Random.Range(0,type)];
+		skinDiff = skinPositionX[Random.Range(0,type)];
 		Debug.Log("Skin Diff = " + skinDiff);
 		skinObj.transform.localPosition = new Vector3(-skinDiff,0,0);
 		skinObj2.transform.localPosition = new Vector3(skinDiff,0,0);

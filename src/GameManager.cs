@@ -274,7 +274,7 @@ public class GameManager : MonoBehaviour
 			// 약간 전진시키기 충돌을 피함
 			if ( salmon.transform.position.y < collidingFall.transform.position.y + 0.5f && !fallCollision ) {
 				fallCollision = true;
-				salmon.SendMessage("LooseCtrl");
+				salmon.SendMessage("LoseCtrl");
 
 				// Moves the salmon back 0.5 so it clears the fall instead of staying caught on it.
 				salmon.transform.position += Vector3.down * 0.5f;
@@ -1007,7 +1007,7 @@ public class GameManager : MonoBehaviour
 		lastPoint = anim;
 	}
 	
-	public void DisplayJumpBeuty( int point ) {
+	public void DisplayJumpBeauty( int point ) {
 		GameObject anim = PopPointAnim();
 		anim.transform.position = new Vector3( salmon.transform.position.x, salmon.transform.position.y + 0.5f, GameManager.layerPoint );
 		anim.SendMessage( "JumpPoint", point );

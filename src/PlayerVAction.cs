@@ -335,8 +335,8 @@ public class PlayerVAction : MonoBehaviour {
                 break;
         }
         
-        // display action beut
-        gm.DisplayJumpBeuty(jumpLevel);
+        // display the jump rating
+        gm.DisplayJumpBeauty(jumpLevel);
         
         // Set Acceleration
         GetComponent<Rigidbody>().velocity = Vector3.zero;
@@ -396,9 +396,9 @@ public class PlayerVAction : MonoBehaviour {
         jStep3.transform.position = jStep0.transform.position + Vector3.forward;
     }
     
-    void LooseCtrl()
+    void LoseCtrl()
     {        
-        // LooseCtrl, SetTide and the collide handlers do nothing while paused. RecoverCtrl does
+        // LoseCtrl, SetTide and the collide handlers do nothing while paused. RecoverCtrl does
         // the same, which means a player paused while out of control stays out of control.
         if(status == 0) return;
 

@@ -131,7 +131,7 @@ public class RunTests
 
 		// The first text, used again, does not fade while it rises.
 		while (Pool("mPointAnims") > 0)
-			Game.Director.DisplayJumpBeuty(2);
+			Game.Director.DisplayJumpBeauty(2);
 		Host.Wait(0.5f);
 		Assert.Equal(1, text.color.a);
 	}

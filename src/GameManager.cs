@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour
 	/// Set by CreateNewFall at stage indices. It fixes the gap, the cloud pace, the fall type and
 	/// the GoAction level for each new fall.
 	/// </summary>
-	private StepFunction StpFunc;
+	private StepFunction stepFunc;
 	private bool bPlaying;
 
 	private int fallIdx;
@@ -65,7 +65,7 @@ public class GameManager : MonoBehaviour
 
 	private AudioSource audTouch;
 	private AudioSource audBGM;
-	private AudioSource AudioStart;
+	private AudioSource audStart;
 	private AudioSource audFail;
 	
 	public static int bgmFx = 2;
@@ -106,7 +106,7 @@ public class GameManager : MonoBehaviour
 		Random.seed = System.DateTime.Now.Millisecond;
 		
 		// define function
-		StpFunc = new StepFunction(Step1);
+		stepFunc = new StepFunction(Step1);
 		fallsInfo = new FallInfo[ fallSize ];
 		fallsInfo[0] = new FallInfo(0);
 		fallsInfo[1] = new FallInfo(1);
@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
 		uiFB = GameObject.Find("UIBtnFBIO").GetComponent<SpriteRenderer>();		
 		audTouch = GameObject.Find( "AudioTouch" ).GetComponent<AudioSource>();
 		audBGM = GameObject.Find( "AudioBGM" ).GetComponent<AudioSource>();		
-		AudioStart = GameObject.Find( "AudioStart" ).GetComponent<AudioSource>();		
+		audStart = GameObject.Find( "AudioStart" ).GetComponent<AudioSource>();		
 		audFail = GameObject.Find( "AudioFail" ).GetComponent<AudioSource>();		
 
 		// Any status above LOGOUT counts as logged in for the button sprite.
@@ -552,42 +552,42 @@ public class GameManager : MonoBehaviour
 		// one chosen. Index 99 goes back to Step1 for one calm fall before the finale.
 		switch( fallIdx ) {
 			case 0:
-				StpFunc = new StepFunction( Step1 );
+				stepFunc = new StepFunction( Step1 );
 				break;
 			case 3:
-				StpFunc = new StepFunction( Step2 );
+				stepFunc = new StepFunction( Step2 );
 				break;
 			case 6:
-				StpFunc = new StepFunction( Step3 );
+				stepFunc = new StepFunction( Step3 );
 				break;
 				
 			case 10:
-				StpFunc = new StepFunction( Step4 );
+				stepFunc = new StepFunction( Step4 );
 				break;
 			case 20:
-				StpFunc = new StepFunction( Step5 );
+				stepFunc = new StepFunction( Step5 );
 				break;
 				
 			case 30:
-				StpFunc = new StepFunction( Step6 );
+				stepFunc = new StepFunction( Step6 );
 				break;
 			case 40:
-				StpFunc = new StepFunction( Step7 );
+				stepFunc = new StepFunction( Step7 );
 				break;
 				
 			case 50:
-				StpFunc = new StepFunction( Step8 );
+				stepFunc = new StepFunction( Step8 );
 				break;
 			case 60:
-				StpFunc = new StepFunction( Step9 );
+				stepFunc = new StepFunction( Step9 );
 				break;
 				
 			case 80:
-				StpFunc = new StepFunction( Step10 );
+				stepFunc = new StepFunction( Step10 );
 				break;			
 		
 			case 99:
-				StpFunc = new StepFunction( Step1 );
+				stepFunc = new StepFunction( Step1 );
 				break;
 				
 			// Index 100 places the last fall 10 units above the spawn line and gives it lvl 101.
@@ -612,7 +612,7 @@ public class GameManager : MonoBehaviour
 		
 		// stage lvl이 99까지가 기본능력(new)
 		
-		StpFunc( idx );
+		stepFunc( idx );
 		// lvl is one-based, so the first fall (fallIdx 0) is level 1.
 		fallsInfo[idx].lvl = fallIdx+1;
 		fallsInfo[idx].fall = lastFall;
@@ -880,7 +880,7 @@ public class GameManager : MonoBehaviour
 	void OnPlay()
 	{
 		if ( onFX ) {
-			AudioStart.Play();
+			audStart.Play();
 		}
 
 		Destroy (GameObject.Find("TitleObject"));

@@ -4,10 +4,10 @@ using System.Collections;
 public class SalmonSkin : MonoBehaviour {	
     private SpriteRenderer sprt;
     /// <summary>
-    /// Mode selects what SalmonSkinRoutine animates. Only modes 0, 1, 5 and 6 loop; 2–4 set one
+    /// The mode selects what SalmonSkinRoutine animates. Only modes 0, 1, 5 and 6 loop; 2–4 set one
     /// fixed sprite.
     /// </summary>
-    private int Mode = 0; // 0:idle 1:boost 2:oopsjump 3:poorjump ...
+    private int mode = 0; // 0:idle 1:boost 2:oopsjump 3:poorjump ...
     
     // for jump
     private Sprite[] sprtsJump = new Sprite[17];
@@ -42,10 +42,10 @@ public class SalmonSkin : MonoBehaviour {
     public void SetNormalSkin() {
         // The scale is reset only when leaving another mode. Jump modes enlarge the sprite to 1.6,
         // or 1.8 for GREAT.
-        if(Mode != 0) transform.localScale = new Vector3(1f, 1f, 1f);        
-        Mode = 0;
+        if(mode != 0) transform.localScale = new Vector3(1f, 1f, 1f);        
+        mode = 0;
         // Stopping before starting means at most one routine runs at a time. Each loop also exits
-        // once Mode changes.
+        // once mode changes.
         StopCoroutine("SalmonSkinRoutine");
         StartCoroutine("SalmonSkinRoutine");
     }
@@ -54,58 +54,58 @@ public class SalmonSkin : MonoBehaviour {
     /// Boost keeps the current scale; only idle resets it.
     /// </summary>
     public void SetBoostSkin() {
-        Mode = 1;
+        mode = 1;
         StopCoroutine("SalmonSkinRoutine");
         StartCoroutine("SalmonSkinRoutine");
     }
     
     public void SetJumpOopsSkin() {
-        if(Mode != 2) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
-        Mode = 2;
+        if(mode != 2) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
+        mode = 2;
         StopCoroutine("SalmonSkinRoutine");
         sprt.color = UT.clWater;
         sprt.sprite = sprtsJump[0];
     }
     
     public void SetJumpPoorSkin() {
-        if(Mode != 3) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
-        Mode = 3;
+        if(mode != 3) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
+        mode = 3;
         StopCoroutine("SalmonSkinRoutine");
         sprt.color = UT.clWhite;
         sprt.sprite = sprtsJump[4];
     }
     
     public void SetJumpFairSkin() {
-        if(Mode != 4) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
-        Mode = 4;
+        if(mode != 4) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
+        mode = 4;
         StopCoroutine("SalmonSkinRoutine");
         sprt.color = UT.clWhite;
         sprt.sprite = sprtsJump[12];
     }
     
     public void SetJumpGoodSkin() {
-        if(Mode != 5) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
-        Mode = 5;
+        if(mode != 5) transform.localScale = new Vector3(1.6f, 1.6f, 1f);
+        mode = 5;
         StopCoroutine("SalmonSkinRoutine");
         StartCoroutine("SalmonSkinRoutine");
     }
     
     public void SetJumpGreatSkin() {
-        if(Mode != 6) transform.localScale = new Vector3(1.8f, 1.8f, 1f);
-        Mode = 6;
+        if(mode != 6) transform.localScale = new Vector3(1.8f, 1.8f, 1f);
+        mode = 6;
         StopCoroutine("SalmonSkinRoutine");
         StartCoroutine("SalmonSkinRoutine");
     }
     
     /// <summary>
-    /// Each case loops while Mode is unchanged. Boost cycles the idle frames fastest (0.005s), idle
+    /// Each case loops while mode is unchanged. Boost cycles the idle frames fastest (0.005s), idle
     /// is slowest (0.033s), and GOOD and GREAT cycle the jump frames.
     /// </summary>
     IEnumerator SalmonSkinRoutine() {
-        switch(Mode) {
+        switch(mode) {
             case 1:
                 sprt.color = UT.clWater;
-                while(Mode == 1) {
+                while(mode == 1) {
                     for(int i=0; i<idleSize; i++) {                        
                         sprt.sprite = sprtsIdle[i];
                         yield return new WaitForSeconds(0.005f);
@@ -114,7 +114,7 @@ public class SalmonSkin : MonoBehaviour {
                 break;
             case 5:
                 sprt.color = UT.clWhite;
-                while(Mode == 5) {
+                while(mode == 5) {
                     for(int i=0; i<jumpSize; i++) {                        
                         sprt.sprite = sprtsJump[i];
                         yield return new WaitForSeconds(0.01f);
@@ -123,7 +123,7 @@ public class SalmonSkin : MonoBehaviour {
                 break;
             case 6:
                 sprt.color = UT.clWhite;
-                while(Mode == 6) {
+                while(mode == 6) {
                     for(int i=0; i<jumpSize; i++) {
                         sprt.sprite = sprtsJump[i];
                         yield return new WaitForSeconds(0.016f);
@@ -132,7 +132,7 @@ public class SalmonSkin : MonoBehaviour {
                 break;
             default:
                 sprt.color = UT.clWater;
-                while(Mode == 0) {
+                while(mode == 0) {
                     for(int i=0; i<idleSize; i++) {
                         sprt.sprite = sprtsIdle[i];
                         yield return new WaitForSeconds(0.033f);

@@ -104,7 +104,7 @@ public class FbManager : MonoBehaviour
 		} else if (FB.IsInitialized == false) {
 			curr = FB_STAT.INIT1;
 			FB.Init(OnInitCalled, OnHideUnity, null);
-		} else if (FB.IsLoggedIn == false && (int)dest > (int)FB_STAT.FEED4) {
+		} else if (FB.IsLoggedIn == false && dest > FB_STAT.FEED4) {
 			curr = FB_STAT.LOGIN3;
 			FB.Login("email,user_friends,publish_actions", OnLoginCalled);
 		} else
@@ -354,9 +354,8 @@ public class FbManager : MonoBehaviour
 			return;
 		}
 		
-		bool retStat = true;
 		lastResponse = "Posting score succeed.";
-		CheckProcess(retStat);
+		CheckProcess(true);
 	}
 	
 	private static void OnGetScoresCalled(FBResult result)
@@ -371,7 +370,7 @@ public class FbManager : MonoBehaviour
 		try {
 	        Debug.Log(result.Text);
 	        Dictionary<string, object> ret = MiniJSON.Json.Deserialize(result.Text) as Dictionary<string, object>;
-	        object obj = 0;
+	        object obj;
 	        if (ret.TryGetValue("data", out obj))
 	        {
 				user1 = string.Empty;

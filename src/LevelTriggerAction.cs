@@ -15,7 +15,7 @@ public class LevelTriggerAction : MonoBehaviour {
     private void OnTriggerExit (Collider other) {
         // Leaving the trigger, not entering it, reports the parent object to the game manager.
         // Entry and clicks are ignored.
-        gm.EscapeFall((transform.parent).gameObject);
+        gm.EscapeFall(transform.parent.gameObject);
     }
     
     private void OnClicked(int hashcode) {

@@ -74,7 +74,7 @@ public class PlayerVAction : MonoBehaviour {
         jStep3 = GameObject.Find("JStep3");
         
         // SKIN
-        skin = (GetComponentsInChildren<SalmonSkin>())[0];
+        skin = GetComponentsInChildren<SalmonSkin>()[0];
         
         // PS
         ps = GetComponentInChildren<ParticleSystem>();

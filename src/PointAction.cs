@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public enum EN_KND {
     RED, ORG, YEL, GRN, BLU, VIO, EXTRA, SUPER,
@@ -67,7 +66,7 @@ public class PointAction : MonoBehaviour {
             
         // The tween's shared Values dictionary is modified in place. Keys set in an earlier phase
         // stay in it until they are overwritten, so the rise drops the fade's onUpdate.
-        var pUp = (Dictionary<string, object>)itwnEvtMain.Values;
+        var pUp = itwnEvtMain.Values;
         pUp.Remove("onUpdate");
         pUp["y"] = transform.position.y + 0.3f;
         pUp["time"] = 1f;
@@ -81,7 +80,7 @@ public class PointAction : MonoBehaviour {
     /// on each update.
     /// </summary>
     void OnFadeText() {
-        var pUp = (Dictionary<string, object>)itwnEvtMain.Values;
+        var pUp = itwnEvtMain.Values;
         pUp["y"] = transform.position.y + 0.2f;
         pUp["time"] = 0.5f;
         pUp["easeType"] = easePoint;
@@ -148,7 +147,7 @@ public class PointAction : MonoBehaviour {
         pointMesh.text = txt;
         shadowMesh.text = txt;
             
-        var pUp = (Dictionary<string, object>)itwnEvtMain.Values;
+        var pUp = itwnEvtMain.Values;
         pUp.Remove("onUpdate");
         pUp["y"] = transform.position.y + 0.5f;
         pUp["time"] = 0.6f;
